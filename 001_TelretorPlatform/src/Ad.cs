@@ -664,7 +664,7 @@ namespace Telretor.Platform {
         /// When ads are disabled, those other types return without calling the action.
         /// </summary>
         public static void Show(Type type, Action<bool> action = null, Action<bool> proccess = null) {
-            if (Internet.Status() != Internet.Type.OFF) {
+            if (Internet.Status() != Internet.Type.NONE) {
                 switch (type) {
                     case Type.MEDIATIONS:
                         ShowMediations();

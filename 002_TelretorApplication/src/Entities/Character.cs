@@ -398,6 +398,7 @@ namespace Telretor.Application.Entities
         public void Jump()
         {
             controller.controllers.songs.PrintInfo();
+            controller.controllers.mission.OnJump();
             // Jump height is distance/4 clamped to 2.5–3.5, so distance 8 gives 2.5 and distance
             // 12 gives 3.
             float jumpForce = Math.Min(Math.Max(controller.controllers.songs.distance / 4, 2.5f), 3.5f);
