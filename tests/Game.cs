@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Telretor.Application;
 using Telretor.Example;
+using Telretor.Platform;
 using UnityEngine;
 using Xunit;
 
@@ -10,18 +11,28 @@ using Xunit;
 namespace Telretor.Tests
 {
     /// <summary>
-    /// A fresh scene over a fresh save folder, stepped as the program steps it.
+    /// A fresh scene over a fresh save folder, stepped and played as the program does it.
     /// </summary>
     public class Game
     {
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "telretor-tests");
+
         public Controller controller;
 
-        public Game()
+        bool pressed;
+        float origin;
+
+        public Game(Action saved = null)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "telretor-tests");
-            System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+            Directory.CreateDirectory(Folder);
+            System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Folder);
             PlayerPrefs.DeleteAll();
-            Time.timeScale = 1;
+            if (saved != null) saved();
+            Ad.state = Ad.State.ENABLE;
+            Ad.counters = default(Ad.Counters);
+            Telretor.Audio.Music.state = Telretor.Audio.Music.State.PLAY;
+            UnityEngine.Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Telretor.Application.Screens.Promotion.shown = true;
             controller = Scene.Build();
             Frames(1);
         }
@@ -35,15 +46,65 @@ namespace Telretor.Tests
         {
             Assert.True(Program.Input(controller, line.Split(' ')), line);
         }
-    }
 
-    public class Jobs
-    {
-        [Fact]
-        public void StartUp()
+        /// <summary>
+        /// From the menu into a run: prepare, then a press.
+        /// </summary>
+        public void Start()
         {
-            Game game = new Game();
-            Assert.Equal(Controller.State.MENU, game.controller.state);
+            Type("state PREPARE");
+            Frames(2);
+            Type("press 540");
+            pressed = false;
+            Assert.Equal(Controller.State.GAME, controller.state);
+        }
+
+        /// <summary>
+        /// Plays as a player would for up to the given frames while the run lasts: drags the ball
+        /// over the next plate ahead, or, when away is set, to the other side of the lane.
+        /// </summary>
+        public void Play(int frames, bool away = false, Func<bool> until = null)
+        {
+            for (int i = 0; i < frames && controller.state == Controller.State.GAME; i++)
+            {
+                if (until != null && until()) return;
+                Node next = Next();
+                if (next != null)
+                {
+                    if (!pressed)
+                    {
+                        Type("press 540");
+                        pressed = true;
+                        origin = controller.character.transform.position.x;
+                    }
+                    float x = next.transform.position.x;
+                    if (away) x = x > 0 ? -5 : 5;
+                    Type("move " + (540 + (x - origin) * controller.control.scale));
+                }
+                Frames(1);
+            }
+        }
+
+        /// <summary>
+        /// The plate the ball lands on next.
+        /// </summary>
+        public Node Next()
+        {
+            float z = controller.character.transform.position.z;
+            Node next = null;
+            foreach (Node plate in controller.elements.plate.GetElements())
+                if (plate.transform.position.z > z - 0.3f && (next == null || plate.transform.position.z < next.transform.position.z)) next = plate;
+            return next;
+        }
+
+        /// <summary>
+        /// Steers off the plates until the run is lost, then lets the 0.1 s routing run.
+        /// </summary>
+        public void Lose()
+        {
+            Play(600, true);
+            Assert.Equal(Controller.State.LOSE, controller.state);
+            Frames(10);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Telretor.Application
         /// </summary>
         public virtual void OnGame() { switch (controller.p) { case Controller.State.MENU: case Controller.State.FINISH: Reset(); break; }; switch (controller.p) { case Controller.State.MENU: case Controller.State.FINISH: reset = false; break; case Controller.State.REVIVE: reset = true; break; } }
         public virtual void OnFinish() { Save(); }
-        public virtual void OnRevive() { Save(); }
+        public virtual void OnRevive() { Save(); reset = true; }
         public virtual void OnStore() { }
         public virtual void OnRent() { }
         public virtual void OnMore() { }

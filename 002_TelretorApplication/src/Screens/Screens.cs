@@ -158,7 +158,7 @@ namespace Telretor.Application.Screens
 
     public class Promotion : Screen
     {
-        protected static bool shown;
+        public static bool shown;
 
         [Header("Promotion references")]
         public Text text;
