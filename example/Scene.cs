@@ -85,7 +85,7 @@ namespace Telretor.Example
             Character character = Make<Character>("character", null, "CHARACTER");
             character.gameObject.AddComponent<Rigidbody>().useGravity = false;
             character.collider = Box(character, 0.5f, false);
-            character.content = Make<Node>("character.content", character);
+            character.content = Make<Node>("character.content");
             character.decoration = Make<Node>("character.decoration", character);
             character.shadow = new GameObject("character.shadow");
             character.shadow.transform.SetParent(character.transform, false);
