@@ -142,6 +142,7 @@ namespace Telretor.Tests
             settings.ads.square = new Ad.SquareSettings { display = Ad.DisplaySettings.DISPLAY, frequency = 3 };
             settings.ads.banner = new Ad.BannerSettings { display = Ad.BannerDisplaySettings.STATIC };
             Connect(Settings.Vendor.HEYZAP);
+            Ketchapp.square = false;
             Ad.OnMenu();
             Ad.OnMenu();
             Assert.Equal(1, Ad.counters.banner);

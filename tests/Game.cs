@@ -37,6 +37,15 @@ namespace Telretor.Tests
             Frames(1);
         }
 
+        /// <summary>
+        /// The program started again over the same saved values.
+        /// </summary>
+        public void Restart()
+        {
+            controller = Scene.Build();
+            Frames(1);
+        }
+
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++) Frame.Step(Program.Step);
@@ -98,13 +107,14 @@ namespace Telretor.Tests
         }
 
         /// <summary>
-        /// Steers off the plates until the run is lost, then lets the 0.1 s routing run.
+        /// Steers off the plates until the run is lost, then waits out the routing and the ball's
+        /// one-second shrink.
         /// </summary>
         public void Lose()
         {
             Play(600, true);
             Assert.Equal(Controller.State.LOSE, controller.state);
-            Frames(10);
+            Frames(70);
         }
     }
 }

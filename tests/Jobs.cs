@@ -82,7 +82,6 @@ namespace Telretor.Tests
             game.Lose();
             Assert.Equal(Controller.State.REVIVE, c.state);
 
-            game.Frames(60);
             game.Type("continue");
             Assert.Equal(Controller.State.PREPARE, c.state);
             Assert.Equal(1f, Time.timeScale);
