@@ -70,6 +70,7 @@ namespace Telretor.Example
                         Item item = controller.controllers.store.GetItemByIndex((Item.Type) Enum.Parse(typeof(Item.Type), words[1], true), int.Parse(words[2]));
                         if (item == null) return false;
                         controller.screens.store.Select(item);
+                        Console.Write(controller.screens.store.text.GetComponent<UnityEngine.UI.Text>().text);
                         return true;
                     case "continue":
                         controller.screens.revive.Continue();

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Telretor.Application.Entities;
 using Telretor.Application.Misc;
+using Telretor.Application.Popups;
 using Telretor.Entities;
 using Telretor.Platform;
 using UnityEngine;
@@ -9,25 +10,17 @@ using UnityEngine;
 namespace Telretor.Application.Screens
 {
     /// <summary>
-    /// A screen is shown by creating its node and hidden by destroying it; showing one hides the
-    /// one shown before. The action runs once that is done.
+    /// A popup that stands alone: showing a screen hides the one shown before.
     /// </summary>
-    public class Screen : Entity
+    public class Screen : Popup
     {
         protected static Screen current;
 
-        public virtual void Show(Action action = null)
+        public override void Show(Action action = null)
         {
             if (current != null && current != this && current.states.create) current.Hide();
             current = this;
-            Create();
-            if (action != null) action();
-        }
-
-        public virtual void Hide(Action action = null)
-        {
-            Destroy();
-            if (action != null) action();
+            base.Show(action);
         }
     }
 
