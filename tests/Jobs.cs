@@ -92,6 +92,8 @@ namespace Telretor.Tests
 
             game.Lose();
             Assert.Equal(Controller.State.FINISH, c.state);
+            game.Start();
+            Assert.Equal(0, c.counter.values.score.current);
         }
 
         [Fact]

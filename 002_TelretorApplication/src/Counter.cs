@@ -28,11 +28,11 @@ namespace Telretor.Application
         /// </summary>
         public virtual void OnMenu() { if (controller.p != Controller.State.GAME) this.Save(); Reset(); reset = false; }
         /// <summary>
-        /// Values are reloaded only when coming from MENU or FINISH. Coming from REVIVE keeps the
-        /// run's score and sets reset.
+        /// A game always starts from PREPARE, so reset tells the runs apart: set on the way through
+        /// REVIVE, the run keeps its score; cleared by MENU or FINISH, the values are reloaded.
         /// </summary>
-        public virtual void OnGame() { switch (controller.p) { case Controller.State.MENU: case Controller.State.FINISH: Reset(); break; }; switch (controller.p) { case Controller.State.MENU: case Controller.State.FINISH: reset = false; break; case Controller.State.REVIVE: reset = true; break; } }
-        public virtual void OnFinish() { Save(); }
+        public virtual void OnGame() { if (!reset) Reset(); }
+        public virtual void OnFinish() { Save(); reset = false; }
         public virtual void OnRevive() { Save(); reset = true; }
         public virtual void OnStore() { }
         public virtual void OnRent() { }
