@@ -18,7 +18,7 @@ namespace Telretor.Tests
 
         public Ads()
         {
-            new Game();
+            Game.Fresh();
             Frame.Clear();
             settings = new GameObject("settings").AddComponent<Settings>();
             settings.controller = new GameObject("controller").AddComponent<Node>();

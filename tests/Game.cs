@@ -24,17 +24,26 @@ namespace Telretor.Tests
 
         public Game(Action saved = null)
         {
+            Fresh();
+            if (saved != null) saved();
+            controller = Scene.Build();
+            Frames(1);
+        }
+
+        /// <summary>
+        /// No saved values, online, sound on, ads enabled with their counters at 0, the promotion
+        /// already seen.
+        /// </summary>
+        public static void Fresh()
+        {
             Directory.CreateDirectory(Folder);
             System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Folder);
             PlayerPrefs.DeleteAll();
-            if (saved != null) saved();
             Ad.state = Ad.State.ENABLE;
             Ad.counters = default(Ad.Counters);
             Telretor.Audio.Music.state = Telretor.Audio.Music.State.PLAY;
             UnityEngine.Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Telretor.Application.Screens.Promotion.shown = true;
-            controller = Scene.Build();
-            Frames(1);
         }
 
         /// <summary>
