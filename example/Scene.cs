@@ -54,6 +54,7 @@ namespace Telretor.Example
             controllers.songs.distanceStart = 8;
             controllers.songs.distanceInc = 0.5f;
             controllers.songs.texts.time = Label("songs.time", null);
+            controllers.songs.gameObject.AddComponent<AudioSource>();
 
             Environment environment = Make<Environment>("environment");
             environment.background = Make<Node>("background", environment);

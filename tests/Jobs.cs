@@ -162,9 +162,10 @@ namespace Telretor.Tests
             try
             {
                 Game game = new Game();
-                Controller c = game.controller;
                 game.Type("select SONG 1");
-                Assert.Same(c.controllers.songs.audioSources[1], c.controllers.songs.audioSource);
+                game.Restart();
+                Controller c = game.controller;
+                Assert.Equal("song.2", c.controllers.songs.audioSource.clip.name);
 
                 game.Type("select SONG 5");
                 game.Frames(3);
@@ -173,6 +174,9 @@ namespace Telretor.Tests
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(Game.Folder, "6.mp3")));
                 Assert.False(c.popups.process.states.create);
                 Assert.Equal(60f / 115, c.controllers.songs.timeStep, 4);
+
+                game.Type("select SONG 1");
+                Assert.Equal("song.2", c.controllers.songs.audioSource.clip.name);
             }
             finally
             {

@@ -38,6 +38,7 @@ namespace Telretor.Application
             Ad.Connect();
 
             ChangeState(State.MENU);
+            controllers.songs.DownloadSong();
         }
 
         /// <summary>

@@ -178,6 +178,7 @@ namespace Telretor.Application
 			// A downloaded song is read back from its local file path.
 			WWW request = new WWW(string.Concat("file:///", path));
 			yield return request;
+			this.audioSource = this.GetComponent<AudioSource>();
 			this.audioSource.clip = request.GetAudioClip();
 			this.OnLoadSongFinish();
 		}
