@@ -208,11 +208,19 @@ namespace Telretor.Tests
             Game game = new Game();
             Controller c = game.controller;
             game.Start();
-            game.Play(90);
+            game.Type("pause");
+            float y = c.character.ball.transform.position.y;
+            game.Frames(60);
+            Assert.Equal(y, c.character.ball.transform.position.y);
+            Assert.Equal(0, c.counter.values.score.current);
+            game.Type("resume");
+            game.Play(97);
+            Assert.True(c.counter.values.score.current > 0);
             game.Type("pause");
             float z = c.character.transform.position.z;
+            y = c.character.ball.transform.position.y;
             game.Frames(30);
-
+            Assert.Equal(y, c.character.ball.transform.position.y);
             Assert.Equal(z, c.character.transform.position.z);
             Assert.True(c.popups.pause.states.create);
             Assert.False(c.controllers.songs.audioSource.isPlaying);

@@ -147,7 +147,8 @@ namespace Telretor {
 
     /// <summary>
     /// Pause holds the node's tweens and freezes its Rigidbody (kinematic, still), keeping the
-    /// velocity and kinematic flag that Resume gives back. Pausing twice keeps the first values.
+    /// velocity and kinematic flag that Resume gives back, and so for every node under it.
+    /// Pausing twice keeps the first values.
     /// </summary>
     public static class Node_Pause {
         public static void Pause(Node node) {
@@ -156,12 +157,16 @@ namespace Telretor {
             }
             node.pause.state = true;
             DOTween.Pause(node);
+            DOTween.Pause(node.transform);
             Rigidbody body = node.GetComponent<Rigidbody>();
             if (body) {
                 node.pause.velocity = body.velocity;
                 node.pause.kinematic = body.isKinematic;
                 body.velocity = Vector3.zero;
                 body.isKinematic = true;
+            }
+            foreach (Transform child in node.transform) {
+                if (child.GetComponent<Node>()) Pause(child.GetComponent<Node>());
             }
         }
         public static void Resume(Node node) {
@@ -170,10 +175,14 @@ namespace Telretor {
             }
             node.pause.state = false;
             DOTween.Play(node);
+            DOTween.Play(node.transform);
             Rigidbody body = node.GetComponent<Rigidbody>();
             if (body) {
                 body.isKinematic = node.pause.kinematic;
                 body.velocity = node.pause.velocity;
+            }
+            foreach (Transform child in node.transform) {
+                if (child.GetComponent<Node>()) Resume(child.GetComponent<Node>());
             }
         }
     }
