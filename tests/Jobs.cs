@@ -111,6 +111,11 @@ namespace Telretor.Tests
             Assert.True(c.controllers.notifications.endless.states.create);
             game.Play(60);
             Assert.Equal(Controller.State.GAME, c.state);
+
+            game.Lose();
+            game.Type("state MENU");
+            game.Start();
+            Assert.Equal(0, c.counter.values.loopCount);
         }
 
         [Fact]

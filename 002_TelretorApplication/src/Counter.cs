@@ -92,6 +92,7 @@ namespace Telretor.Application
         public virtual void Reset(){
             this.values.score.update = false;
             this.values.score.current = 0;
+            this.values.loopCount = 0;
             // Reset drops unsaved progress: best score, currency and games are reread from
             // storage. Save must run first to keep them.
             this.values.score.best = Storage.GetInt("values.score.best");
