@@ -43,15 +43,17 @@ namespace Telretor.Tests
         }
 
         [Fact]
-        public void AStaticInterstitialIsShownOnTheNthFinishWhenReady()
+        public void AHeyzapInterstitialPausesTheSoundWhileItsAudioPlays()
         {
+            settings.ads.interstitial.frequency = 1;
             Connect(Settings.Vendor.HEYZAP);
-            Finish();
-            Finish();
+            AudioSource song = new GameObject("song").AddComponent<AudioSource>();
+            song.Play();
+            AdDisplayListener ad = HZInterstitialAd.listener;
+            HZInterstitialAd.listener = (state, tag) => { ad(state, tag); answers.Add(state + " " + Time.timeScale + " " + song.isPlaying); };
             Finish();
 
-            Assert.Equal(new[] { "action False", "action True", "proccess False", "action False" }, answers);
-            Assert.Equal(1, Ad.counters.interstitial);
+            Assert.Equal(new[] { "action True", "proccess False", "show 0 True", "audio_starting 0 False", "audio_finished 1 True", "hide 1 True" }, answers);
         }
 
         [Fact]

@@ -190,7 +190,7 @@ namespace Telretor.Tests
         }
 
         [Fact]
-        public void EveryThirdFinishShowsAnInterstitialAndTheMenuItsPromotion()
+        public void EveryThirdFinishShowsAnInterstitialAndASquare()
         {
             Game game = new Game();
             Controller c = game.controller;
@@ -201,6 +201,7 @@ namespace Telretor.Tests
                 game.Type("state FINISH");
                 Assert.True(c.screens.finish.states.create);
                 Assert.Equal(i % 3, Ad.counters.interstitial);
+                Assert.False(c.popups.process.states.create);
                 game.Type("state MENU");
             }
             Assert.Equal(1f, Time.timeScale);

@@ -44,7 +44,7 @@ namespace Heyzap {
             listener = value;
         }
         public static bool IsAvailable() { return HeyzapAds.Available("interstitial"); }
-        public static void Show() { HeyzapAds.Show("interstitial", listener, "show", "hide"); }
+        public static void Show() { HeyzapAds.Show("interstitial", listener, "show", "audio_starting", "audio_finished", "hide"); }
     }
 
     public static class HZIncentivizedAd {
