@@ -60,9 +60,11 @@ namespace Telretor.Example
                         controller.ChangeState((Controller.State) Enum.Parse(typeof(Controller.State), words[1], true));
                         return true;
                     case "pause":
+                        if (controller.state != Controller.State.GAME) return false;
                         controller.Pause();
                         return true;
                     case "resume":
+                        if (!controller.IsPause()) return false;
                         controller.popups.pause.Hide();
                         controller.Resume();
                         return true;
@@ -73,6 +75,7 @@ namespace Telretor.Example
                         Console.Write(controller.screens.store.text.GetComponent<UnityEngine.UI.Text>().text);
                         return true;
                     case "continue":
+                        if (!controller.screens.revive.states.create) return false;
                         controller.screens.revive.Continue();
                         return true;
                     case "offline":

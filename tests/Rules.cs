@@ -276,19 +276,6 @@ namespace Telretor.Tests
         }
 
         [Fact]
-        public void PauseOutsideAGameShowsNoPopup()
-        {
-            Game game = new Game();
-            Controller c = game.controller;
-            game.Type("pause");
-            Assert.True(c.IsPause());
-            Assert.False(c.popups.pause.states.create);
-            Assert.True(c.character.pause.state);
-            game.Type("resume");
-            Assert.False(c.character.pause.state);
-        }
-
-        [Fact]
         public void TheTrackStartsWithALoweredFirstPlateAndLaysAheadToTheDistance()
         {
             Game game = new Game();
