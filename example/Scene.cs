@@ -59,10 +59,7 @@ namespace Telretor.Example
             Environment environment = Make<Environment>("environment");
             environment.background = Make<Node>("background", environment);
             environment.background.gameObject.AddComponent<Renderer>();
-            environment.foreground = Make<Node>("foreground", environment);
-            environment.control = Make<Node>("environment.control", environment);
             environment.parent = Make<Node>("track");
-            environment.audio.menu = environment.gameObject.AddComponent<AudioSource>();
 
             Generator generator = Make<Generator>("generator");
             generator.distance = 60;
@@ -87,7 +84,6 @@ namespace Telretor.Example
             character.gameObject.AddComponent<Rigidbody>().useGravity = false;
             character.collider = Box(character, 0.5f, false);
             character.content = Make<Node>("character.content");
-            character.decoration = Make<Node>("character.decoration", character);
             character.shadow = new GameObject("character.shadow");
             character.shadow.transform.SetParent(character.transform, false);
             character.ball = Make<Ball>("ball", character);
@@ -104,24 +100,20 @@ namespace Telretor.Example
             elements.currency = Pool(elements, Prefab<Node>("currency"));
             elements.pointDecoration = Pool(elements, Prefab<Node>("pointDecoration"));
             elements.colorDecoration = Pool(elements, Prefab<Node>("colorDecoration"));
-            elements.boost = Pool(elements, Prefab<Boost>("boost", "BOOST", 1));
+            elements.boost = Pool(elements, Prefab<Boost>("boost"));
             elements.characterDecoration1 = Pool(elements, Prefab<CharacterDecoration1>("characterDecoration1"));
             elements.characterDecoration2 = Pool(elements, Prefab<CharacterDecoration2>("characterDecoration2"));
-            CharacterDecoration3 decoration3 = Prefab<CharacterDecoration3>("characterDecoration3");
-            decoration3.element = Make<Node>("element", decoration3);
-            elements.characterDecoration3 = Pool(elements, decoration3);
-            elements.decoration1 = Pool(elements, DecorationPrefab());
-            elements.decoration2 = Pool(elements, DecorationPrefab());
-            elements.decoration3 = Pool(elements, DecorationPrefab());
+            elements.characterDecoration3 = Pool(elements, Prefab<CharacterDecoration3>("characterDecoration3"));
+            elements.decoration1 = Pool(elements, Prefab<Decoration>("decoration"));
+            elements.decoration2 = Pool(elements, Prefab<Decoration>("decoration"));
+            elements.decoration3 = Pool(elements, Prefab<Decoration>("decoration"));
             PlateDecoration plateDecoration = Prefab<PlateDecoration>("plateDecoration");
             plateDecoration.element = Make<Node>("element", plateDecoration);
             elements.plateDecoration = Pool(elements, plateDecoration);
             Text plateDecoration1 = Prefab<Text>("plateDecoration1");
             plateDecoration1.gameObject.AddComponent<UnityEngine.UI.Text>();
             elements.plateDecoration1 = Pool(elements, plateDecoration1);
-            WheelParticle wheelParticle = Prefab<WheelParticle>("wheelParticle");
-            wheelParticle.sprites = new List<Sprite> { new Sprite { name = "wheel" } };
-            elements.wheelParticle = Pool(elements, wheelParticle);
+            elements.wheelParticle = Pool(elements, Prefab<WheelParticle>("wheelParticle"));
 
             controllers.mission = Make<ControllerMissions>("missions");
             controllers.store = Make<ControllerStore>("store");
@@ -244,14 +236,6 @@ namespace Telretor.Example
             plate.tube = Make<Node>("tube", plate);
             plate.tube.gameObject.AddComponent<Renderer>();
             return plate;
-        }
-
-        static Decoration DecorationPrefab()
-        {
-            Decoration decoration = Prefab<Decoration>("decoration");
-            decoration.element = Make<Node>("element", decoration);
-            decoration.element.gameObject.AddComponent<Renderer>();
-            return decoration;
         }
     }
 }

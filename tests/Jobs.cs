@@ -292,7 +292,8 @@ namespace Telretor.Tests
             Assert.Equal(c.environment.GetBackgroundColor(), background);
             Assert.Equal(background, RenderSettings.fogColor);
             c.environment.UpdateColor2(false);
-            Assert.Equal(0.25f, c.environment.schemeBackground.saturation);
+            Color dark = c.cameras.main.GetComponent<Camera>().backgroundColor;
+            Assert.Equal(0.2f, Math.Max(dark.r, Math.Max(dark.g, dark.b)), 3);
             game.Play(60);
             c.environment.UpdateParticles();
             Assert.InRange(c.elements.characterDecoration2.GetElements().Count, 2, 10);

@@ -37,13 +37,7 @@ namespace Telretor {
         public static float Min(float a, float b) {
             return a < b ? a : b;
         }
-        public static double Min(double a, double b) {
-            return a < b ? a : b;
-        }
         public static float Abs(float value) {
-            return value < 0 ? -value : value;
-        }
-        public static double Abs(double value) {
             return value < 0 ? -value : value;
         }
         public static double Rad2Deg(double radians) {

@@ -57,19 +57,16 @@ namespace Telretor {
 
     /// <summary>
     /// The node keeps its colour (white at first) and hands it to what draws it: the Camera's
-    /// background, else a SpriteRenderer or the Renderer's material, and a UI Text.
+    /// background, else the Renderer's material, and a UI Text.
     /// </summary>
     public static class Node_Color {
         public static void SetColor(Node node, Color color) {
             node.color = color;
             Camera camera = node.GetComponent<Camera>();
-            SpriteRenderer sprite = node.GetComponent<SpriteRenderer>();
             Renderer renderer = node.GetComponent<Renderer>();
             UnityEngine.UI.Text text = node.GetComponent<UnityEngine.UI.Text>();
             if (camera) {
                 camera.backgroundColor = color;
-            } else if (sprite) {
-                sprite.color = color;
             } else if (renderer) {
                 renderer.material.color = color;
             }

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Telretor.Application.Entities;
 using Telretor.Platform;
 using UnityEngine;

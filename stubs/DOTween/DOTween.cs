@@ -110,8 +110,8 @@ namespace DG.Tweening {
         }
     }
 
-    // Append places after the end, Join at the last item's start. Yoyo loops play the items
-    // backwards; Incremental loops shift each item by its change.
+    // Append places after the end, Join at the last item's start. Incremental loops shift each
+    // item by its change.
     public class Sequence : Tween {
         readonly List<Tween> items = new List<Tween>();
         readonly List<double> times = new List<double>();
@@ -130,18 +130,16 @@ namespace DG.Tweening {
         }
 
         internal override void Apply(bool forward) {
-            bool back = loopType == LoopType.Yoyo && loop % 2 == 1, on = forward && !back;
-            double t = back ? duration - pos : pos;
             for (int n = 0; n < items.Count && !killed; n++) {
-                int i = on ? n : items.Count - 1 - n;
+                int i = forward ? n : items.Count - 1 - n;
                 Tween item = items[i];
-                double to = Math.Max(0, Math.Min(t - times[i], item.Full));
-                if (!item.killed && (on ? !item.completed && t >= times[i] : item.started && to != item.Elapsed)) item.Goto(to);
+                double to = Math.Max(0, Math.Min(pos - times[i], item.Full));
+                if (!item.killed && (forward ? !item.completed && pos >= times[i] : item.started && to != item.Elapsed)) item.Goto(to);
             }
         }
         internal override void Rewind() {
             if (loopType == LoopType.Incremental) Shift();
-            for (int i = items.Count - 1; i >= 0 && (loopType != LoopType.Yoyo || loop % 2 == 0); i--) items[i].Reset(loopType == LoopType.Restart);
+            for (int i = items.Count - 1; i >= 0; i--) items[i].Reset(loopType == LoopType.Restart);
         }
         internal override void Shift() { items.ForEach(item => item.Shift()); }
         internal override void Reset(bool apply) {
@@ -234,9 +232,8 @@ namespace DG.Tweening {
         public static Tweener DOScale(this Transform transform, float endValue, float duration) {
             return DOTween.To(() => transform.localScale, v => transform.localScale = v, new Vector3(endValue, endValue, endValue), duration).SetTarget(transform);
         }
-        public static Tweener DOMoveY(this Transform transform, float endValue, float duration, bool snapping = false) {
-            Transform t = transform;
-            return DOTween.To(() => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z), endValue, duration).SetTarget(t);
+        public static Tweener DOMoveY(this Transform transform, float endValue, float duration) {
+            return DOTween.To(() => transform.position.y, y => transform.position = new Vector3(transform.position.x, y, transform.position.z), endValue, duration).SetTarget(transform);
         }
     }
 }

@@ -25,11 +25,8 @@ namespace Heyzap {
     }
 
     public static class HZBannerAd {
-        public static AdDisplayListener listener;
-
         public static void SetDisplayListener(AdDisplayListener value) {
             Debug.Log("Heyzap: set banner listener");
-            listener = value;
         }
         public static void Hide() {
             Debug.Log("Heyzap: hide banner");

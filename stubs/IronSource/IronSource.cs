@@ -10,12 +10,12 @@ public class IronSource {
 
     public static string unityVersion() {
         Debug.Log("IronSource: unity version");
-        return "stand-in";
+        return "";
     }
     public void reportAppStarted() { Debug.Log("IronSource: report app started"); }
     public string getAdvertiserId() {
         Debug.Log("IronSource: get advertiser id");
-        return "local-advertiser";
+        return "";
     }
     public void validateIntegration() { Debug.Log("IronSource: validate integration"); }
     public void setUserId(string id) { Debug.Log("IronSource: set user id " + id); }

@@ -67,7 +67,6 @@ namespace UnityEngine
             return values;
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values().TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Values()[key] = value; }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values())); }
@@ -89,7 +88,7 @@ namespace UnityEngine
             if (!text && typeof(T) != typeof(Texture2D)) return null;
             file += text ? ".json" : ".png";
             if (!File.Exists(file)) return null;
-            Object asset = text ? new TextAsset(File.ReadAllText(file)) : new Texture2D { bytes = File.ReadAllBytes(file) };
+            Object asset = text ? new TextAsset(File.ReadAllText(file)) : new Texture2D();
             asset.name = Path.GetFileName(path);
             return (T)asset;
         }
@@ -112,9 +111,7 @@ namespace UnityEngine
     /// Hands on to System.Text.Json: public fields, enums as numbers, names as written.
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions {
-            IncludeFields = true, AllowTrailingCommas = true, ReadCommentHandling = JsonCommentHandling.Skip
-        };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
     }
@@ -128,10 +125,7 @@ namespace UnityEngine
 
     public class Texture : Object { }
 
-    public class Texture2D : Texture
-    {
-        internal byte[] bytes;
-    }
+    public class Texture2D : Texture { }
 
     public class Sprite : Object { }
 

@@ -153,14 +153,11 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public Transform transform { get { return self; } }
-        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy {
             get { return active && !destroyed && (self.up is null || self.up.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool value) { active = value; }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         /// Adds a component; a script gets Awake at once.
         public T AddComponent<T>() where T : Component
@@ -209,7 +206,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public override string name {
             get { return go is null ? base.name : go.name; }
             set { if (go is null) base.name = value; else go.name = value; }

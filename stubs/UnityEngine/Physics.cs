@@ -41,17 +41,14 @@ namespace UnityEngine
 
     public class Collision
     {
-        internal Collision(Collider other) { collider = other; gameObject = other.gameObject; }
+        internal Collision(Collider other) { gameObject = other.gameObject; }
 
         public GameObject gameObject { get; }
-        public Collider collider { get; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -93,7 +90,7 @@ namespace UnityEngine
                 }
                 if (inside || t0 > t1 || t0 >= best) continue;
                 best = t0;
-                hitInfo = new RaycastHit { collider = c, distance = t0, point = origin + d * t0 };
+                hitInfo = new RaycastHit { collider = c };
             }
             return hitInfo.collider is not null;
         }

@@ -14,10 +14,6 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent { get { return up; } set { SetParent(value); } }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 pos = position, scale = lossyScale;
@@ -38,7 +34,7 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lpos; } set { lpos = value; } }
         public Quaternion localRotation { get { return lrot; } set { lrot = value; } }
         public Vector3 localScale { get { return lscale; } set { lscale = value; } }
-        public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { lrot = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return lrot.eulerAngles; } }
 
         public Vector3 position {
             get { return up is null ? lpos : up.TransformPoint(lpos); }
@@ -49,8 +45,6 @@ namespace UnityEngine
             get { return up is null ? lrot : up.rotation * lrot; }
             set { lrot = up is null ? value : Quaternion.Inverse(up.rotation) * value; }
         }
-
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale { get { return up is null ? lscale : Vector3.Scale(up.lossyScale, lscale); } }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Telretor.Application.Entities;
 using Telretor.Application.Misc;
 using Telretor.Application.Popups;
 using Telretor.Entities;
