@@ -163,7 +163,8 @@ namespace Telretor {
                 body.isKinematic = true;
             }
             foreach (Transform child in node.transform) {
-                if (child.GetComponent<Node>()) Pause(child.GetComponent<Node>());
+                Node inner = child.GetComponent<Node>();
+                if (inner) Pause(inner);
             }
         }
         public static void Resume(Node node) {
@@ -179,7 +180,8 @@ namespace Telretor {
                 body.velocity = node.pause.velocity;
             }
             foreach (Transform child in node.transform) {
-                if (child.GetComponent<Node>()) Resume(child.GetComponent<Node>());
+                Node inner = child.GetComponent<Node>();
+                if (inner) Resume(inner);
             }
         }
     }
