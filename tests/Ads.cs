@@ -57,16 +57,22 @@ namespace Telretor.Tests
         }
 
         [Fact]
-        public void AStaticInterstitialThatIsNotReadyIsFetchedAndAnsweredFalse()
+        public void AStaticInterstitialThatIsNotReadyIsFetchedAndShownOnTheNextFinish()
         {
             Connect(Settings.Vendor.IRON);
             IronSource.interstitialReady = false;
+            AudioSource song = new GameObject("song").AddComponent<AudioSource>();
+            song.Play();
             Finish();
             Finish();
 
             Assert.Equal(new[] { "action False", "action False" }, answers);
             Assert.Equal(2, Ad.counters.interstitial);
             Assert.True(IronSource.Agent.isInterstitialReady());
+            Finish();
+            Assert.Equal(new[] { "action False", "action False", "action True", "proccess False" }, answers);
+            Assert.Equal(0, Ad.counters.interstitial);
+            Assert.True(song.isPlaying);
         }
 
         [Fact]
@@ -108,6 +114,19 @@ namespace Telretor.Tests
             Assert.Equal(1f, Time.timeScale);
             Seconds(8);
             Assert.Single(answers);
+        }
+
+        [Fact]
+        public void AnIronSourceRewardedVideoGivesTheSoundBackWhenClosed()
+        {
+            Connect(Settings.Vendor.IRON);
+            AudioSource song = new GameObject("song").AddComponent<AudioSource>();
+            song.Play();
+            Ad.Show(Ad.Type.INCENTIVIZED, s => answers.Add("incentivized " + s + " " + song.isPlaying));
+
+            Assert.Equal(new[] { "incentivized True False" }, answers);
+            Assert.True(song.isPlaying);
+            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]

@@ -101,11 +101,13 @@ namespace Telretor.Tests
         {
             Game game = new Game();
             Controller c = game.controller;
+            c.controllers.songs.GetCurrentLevel().start = 1.5f;
             game.Start();
             float speed = c.controllers.songs.speed;
             game.Play(1500, false, () => c.controllers.songs.gameMode == GameMode.ENDLESS);
 
             Assert.Equal(GameMode.ENDLESS, c.controllers.songs.gameMode);
+            Assert.Equal(1.5f, c.controllers.songs.audioSource.time);
             Assert.Equal(1, c.counter.values.loopCount);
             Assert.True(c.controllers.songs.speed > speed);
             Assert.True(c.controllers.notifications.endless.states.create);

@@ -230,16 +230,16 @@ namespace Telretor.Platform {
                         break;
                     case InterstitialDisplaySettings.STATIC:
                     case InterstitialDisplaySettings.DYNAMIC:
-                        // An interstitial is considered only on the finish where the counter
-                        // equals the configured frequency. With frequency 2, finishes 1 and 3
-                        // after a reset report false, and finish 2 tries to show.
-                        if (counters.interstitial == Telretor.Settings.GetInterstitialFrequency()) {
+                        // An interstitial is considered once the counter reaches the configured
+                        // frequency. With frequency 2, finishes 1 and 3 after a reset report
+                        // false, and finish 2 tries to show.
+                        if (counters.interstitial >= Telretor.Settings.GetInterstitialFrequency()) {
                             switch (Telretor.Settings.GetInterstitialFetch()) {
                                 case FetchSettings.NONE:
                                     break;
                                 // With static fetching the ad must already be loaded. If it is
                                 // not, a load is requested for later and the caller gets false
-                                // now. The counter is left as is in that case.
+                                // now. The counter is left as is, so the next finish tries again.
                                 case FetchSettings.FETCH_STATIC:
                                     if (Available(Type.INTERSTITIAL)) {
                                         counters.interstitial = 0;
@@ -514,7 +514,7 @@ namespace Telretor.Platform {
                     };
                     IronSourceEvents.onInterstitialAdClosedEvent += delegate () {
                         OnInterstitialSuccess();
-                        OnResume();
+                        OnResume(true);
                     };
                     IronSourceEvents.onRewardedVideoAdOpenedEvent += delegate () {
                         Debug.Log("onRewardedVideoAdOpenedEvent");
@@ -526,7 +526,7 @@ namespace Telretor.Platform {
                     // reward, the caller receives false here.
                     IronSourceEvents.onRewardedVideoAdClosedEvent += delegate () {
                         Debug.Log("onRewardedVideoAdClosedEvent");
-                        OnResume();
+                        OnResume(true);
                         OnIncentivizedError();
                     };
                     IronSourceEvents.onRewardedVideoAdStartedEvent += delegate () {

@@ -180,6 +180,7 @@ namespace Telretor.Application
 			yield return request;
 			this.audioSource = this.GetComponent<AudioSource>();
 			this.audioSource.clip = request.GetAudioClip();
+			request.Dispose();
 			this.OnLoadSongFinish();
 		}
 
@@ -276,7 +277,7 @@ namespace Telretor.Application
 			this.controller.environment.OnEndLess();
 			try
 			{
-				this.audioSource.time = this.distance * this.GetCurrentLevel().start;
+				this.audioSource.time = this.GetCurrentLevel().start;
 				Telretor.Audio.Music.Play(this.audioSource, 1, 1);
 			}
 			catch (Exception exception)

@@ -20,7 +20,7 @@ namespace Telretor.Application
             // The games count is incremented after Reset has reloaded it from storage, so the new
             // value is written only at the next Save.
             values.games++;
-            Events.Send(Telretor.Platform.TrackType.USER, "Session", "Session", values.time);
+            Events.Send(Telretor.Platform.TrackType.USER, "Session", "Session", values.games);
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace Telretor.Application
             public void Reset()
             {
                 // Reset undoes Done: it lifts the ball to height 3, re-enables the collider and
-                // gives physics control back.
+                // gives physics control back; gravity stays off until Character.OnGame starts the run.
                 this.SetGravity(false);
                 this.SetPositionY(3);
                 this.collider.enabled = true;

@@ -157,6 +157,7 @@ namespace UnityEngine
         public byte[] bytes { get; }
 
         public AudioClip GetAudioClip() { return new AudioClip { name = Path.GetFileName(path) }; }
+        public void Dispose() { }
 
         static string Local(string url)
         {

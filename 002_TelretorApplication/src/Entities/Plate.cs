@@ -34,18 +34,19 @@ namespace Telretor.Application.Entities
             base.OnCreate();
 
             shape.Create();
+            // A plate created under a PlateDecoration removes that decoration, before it is moved
+            // to the environment.
+            if (GetComponentInParent<PlateDecoration>())
+            {
+                GetComponentInParent<PlateDecoration>().Destroy();
+            }
+
             // Plates are parented to the environment so they can be found and recoloured as a
             // group.
             Node_Misc.SetParent(this, controller.environment.parent, false);
             plane.Destroy();
             EnableColliders(0);
             
-            // A plate created under a PlateDecoration removes that decoration.
-            if (GetComponentInParent<PlateDecoration>())
-            {
-                GetComponentInParent<PlateDecoration>().Destroy();
-            }
-
             UpdateTexture();
 
             // The colour and size come from the generator, so plates made after a COLOR pickup
