@@ -13,7 +13,7 @@ namespace Telretor.Application
         public enum State { NONE, MENU, PREPARE, GAME, FINISH, REVIVE, STORE, SONG, RENT, MORE, WHEEL, CAPTURE, PROMOTION, LOSE }
 
         [HideInInspector] public State state;
-        [HideInInspector] public State p;
+        [HideInInspector] public State previous;
 
         [Header("Controller references")]
         public Controller.Screens screens;
@@ -51,7 +51,7 @@ namespace Telretor.Application
                 return;
             }
 
-            p = this.state;
+            previous = this.state;
             this.state = state;
 
             switch (state)

@@ -26,7 +26,7 @@ namespace Telretor.Application
         /// <summary>
         /// Progress is saved on the way to the menu unless the previous state was GAME.
         /// </summary>
-        public virtual void OnMenu() { if (controller.p != Controller.State.GAME) this.Save(); Reset(); reset = false; }
+        public virtual void OnMenu() { if (controller.previous != Controller.State.GAME) this.Save(); Reset(); reset = false; }
         /// <summary>
         /// A game always starts from PREPARE, so reset tells the runs apart: set on the way through
         /// REVIVE, the run keeps its score; cleared by MENU or FINISH, the values are reloaded.

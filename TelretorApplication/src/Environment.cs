@@ -34,7 +34,7 @@ namespace Telretor.Application
 
         /// <summary>
         /// Returns to the menu. Parent and camera rig go back to the origin with the main camera at
-        /// (0, 6, -10). The scene is only reset when controller.p is NONE, GAME or PROMOTION, so
+        /// (0, 6, -10). The scene is only reset when controller.previous is NONE, GAME or PROMOTION, so
         /// arriving from other screens keeps the current track and colours.
         /// </summary>
         public virtual void OnMenu()
@@ -53,7 +53,7 @@ namespace Telretor.Application
 
             Node_Position.SetPosition(controller.cameras.main, 0, 6, -10);
 
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.NONE:
                 case Controller.State.GAME:
@@ -100,7 +100,7 @@ namespace Telretor.Application
 
             controller.character.OnPrepare();
 
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.FINISH:
                 case Controller.State.REVIVE: controller.character.Reset(); break;
@@ -122,7 +122,7 @@ namespace Telretor.Application
             {
                 controller.environment.background.Sequence(Tweener_Color.Fade(controller.environment.background, 0.5f, 0));
 
-                switch (controller.p)
+                switch (controller.previous)
                 {
                     case Controller.State.PREPARE:
 
@@ -134,9 +134,9 @@ namespace Telretor.Application
 
                         controller.character.OnPrepare();
 
-                        if (controller.p == Controller.State.FINISH) controller.character.Reset();
+                        if (controller.previous == Controller.State.FINISH) controller.character.Reset();
 
-                        Debug.Log("state " + controller.p);
+                        Debug.Log("state " + controller.previous);
 
                         Node_Camera.SetField(controller.cameras.main, 80);
 
@@ -183,7 +183,7 @@ namespace Telretor.Application
 
             controller.counter.OnFinish();
 
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.LOSE:
                 case Controller.State.GAME:
