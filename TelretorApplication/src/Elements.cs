@@ -72,7 +72,7 @@ namespace Telretor.Application
                 switch (collider.gameObject.tag)
                 {
                     case "OBSTACLE":
-                        this.character.Move2(); controller.controllers.songs.OnGame();
+                        this.character.Move(); controller.controllers.songs.OnGame();
                         character.OnGround(true, collider, collider.gameObject.GetComponentInParent<Plate>());
                         break;
                     default:

@@ -111,7 +111,7 @@ namespace Telretor.Application.Entities
                     controller.controllers.songs.SwichEndlessMode();
                     speed = controller.controllers.songs.speed;
                     controller.environment.UpdateColor();
-                    Move2();
+                    Move();
                     Jump();
                     Sequence(
                         Tweener_Delay.Delay(this, 0.05),
@@ -284,7 +284,7 @@ namespace Telretor.Application.Entities
 
         /// <summary>
         /// Puts the character back at the last landed plate with zero speed and its collider off;
-        /// Move2 turns the collider back on.
+        /// Move turns the collider back on.
         /// </summary>
         public virtual void Reset()
         {
@@ -375,7 +375,7 @@ namespace Telretor.Application.Entities
             }
         }
 
-        public void Move2()
+        public void Move()
         {
             speed = controller.controllers.songs.speed;
             Node_Physics.SetVelocityZ(this, speed);
