@@ -14,50 +14,50 @@ namespace Telretor.Application
             // The local catalogue is loaded first so that balls and plates are always present, and
             // the song list built below then replaces its songs.currency array.
             structure = Json.Get<ControllerStore.Structure>("structure.store");
-            var sl = Telretor.Platform.Firebase.Parameters.GetString("songconfig");
-            SongList bs = null;
+            var config = Telretor.Platform.Firebase.Parameters.GetString("songconfig");
+            SongList songs = null;
             // A remote song config of 100 characters or fewer is treated as unusable, and the
             // bundled list is loaded in its place.
-            if (sl.Length > 100)
+            if (config.Length > 100)
             {
-                bs = controller.controllers.songs.LoadSongFromText(sl);
+                songs = controller.controllers.songs.LoadSongFromText(config);
             }
             else
             {
-                bs = Json.Get<SongList>("structure.songs");
+                songs = Json.Get<SongList>("structure.songs");
             }
 
-            List<Item> si = new List<Item>();
-            int cici = 0;
+            List<Item> items = new List<Item>();
+            int index = 0;
             // Each song's index is its position in the list, so reordering the source list changes
             // which index a saved selection points to.
-            foreach (var li in bs.data)
+            foreach (var song in songs.data)
             {
-                Item i = new Item();
-                i.index = cici++;
-                i.type = Item.Type.SONG;
-                i.price = li.Value;
-                i.category = Item.Category.NONE;
-                if (li.UnlockType == "CURRENCY")
+                Item item = new Item();
+                item.index = index++;
+                item.type = Item.Type.SONG;
+                item.price = song.Value;
+                item.category = Item.Category.NONE;
+                if (song.UnlockType == "CURRENCY")
                 {
-                    i.category = Item.Category.CURRENCY;
+                    item.category = Item.Category.CURRENCY;
                 }
-                else if (li.UnlockType == "VIDEO")
+                else if (song.UnlockType == "VIDEO")
                 {
-                    i.category = Item.Category.VIDEO;
-                    i.video = li.Value;
+                    item.category = Item.Category.VIDEO;
+                    item.video = song.Value;
                 }
 
                 // Only CURRENCY and VIDEO songs start LOCKED. Any other UnlockType stays in
                 // category NONE.
-                if (i.category != Item.Category.NONE) i.state = Item.State.LOCKED;
-                // cici has already been incremented here, so a value of 1 marks the first song.
+                if (item.category != Item.Category.NONE) item.state = Item.State.LOCKED;
+                // index has already been incremented here, so a value of 1 marks the first song.
                 // That song is forced to SELECTED even if it was just locked.
-                if (cici == 1) i.state = Item.State.SELECTED;
-                si.Add(i);
+                if (index == 1) item.state = Item.State.SELECTED;
+                items.Add(item);
             }
 
-            structure.songs.currency = si.ToArray();
+            structure.songs.currency = items.ToArray();
             // Every item in every type is reset after the rebuild, and only then is the store
             // screen told to refresh its content.
             foreach (var t in this.GetTypes()) foreach (var c in t) foreach (var i in c) i.Reset();
@@ -122,14 +122,14 @@ namespace Telretor.Application
 
         public virtual int GetItemsCount(Item.Type t, Item.Category c)
         {
-            int co = 0;
-            foreach (var tgs in this.GetTypes()) foreach (var tg in tgs) foreach (var item in tg) if (item.type == t) if (item.category == c) co++;
-            return co;
+            int count = 0;
+            foreach (var tgs in this.GetTypes()) foreach (var tg in tgs) foreach (var item in tg) if (item.type == t) if (item.category == c) count++;
+            return count;
         }
 
         public virtual int GetItemsCount(Item.Type t, Item.Category c, bool state)
         {
-            int cu = 0;
+            int count = 0;
             // A state of true counts owned items (NORMAL or SELECTED) in the category. A state of
             // false counts LOCKED ones.
             foreach (var tgs in this.GetTypes()) foreach (var tg in tgs) foreach (var item in tg) if (item.type == t) if (state)
@@ -138,17 +138,17 @@ namespace Telretor.Application
                             {
                                 case Item.State.NORMAL:
                                 case Item.State.SELECTED:
-                                    cu++;
+                                    count++;
                                     break;
                             }
                     }
                     else
                     {
                         if (item.category == c) if (item.state == Item.State.LOCKED)
-                                cu++;
+                                count++;
                     }
 
-            return cu;
+            return count;
         }
 
         public virtual int GetCurrentIndex(Item.Type t)
@@ -161,7 +161,7 @@ namespace Telretor.Application
 
         public virtual int GetRandomIndex(Item.Type type, bool state = false)
         {
-            List<int> li = new List<int>(), la = new List<int>();
+            List<int> owned = new List<int>(), locked = new List<int>();
             foreach (var tgs in this.GetTypes()) foreach (var tg in tgs) foreach (var item in tg)
                         if (item.type == type)
                         {
@@ -171,14 +171,14 @@ namespace Telretor.Application
                             switch (item.state)
                             {
                                 case Item.State.NORMAL: case Item.State.SELECTED:
-                                    li.Add(item.index);
+                                    owned.Add(item.index);
                                     break;
                                 case Item.State.LOCKED:
                                     if (item.action == Item.Action.NONE)
                                         switch (item.category)
                                         {
                                             case Item.Category.CURRENCY: case Item.Category.FLAG:
-                                                la.Add(item.index);
+                                                locked.Add(item.index);
                                                 break;
                                         }
                                     break;
@@ -187,27 +187,27 @@ namespace Telretor.Application
 
             // The pick draws from owned items when state is true and from locked items when it is
             // false. The chosen list must not be empty, or the lookup throws.
-            if (state) return li[Telretor.Math.Random(0, li.Count - 1)];
-            else return la[Telretor.Math.Random(0, la.Count - 1)];
+            if (state) return owned[Telretor.Math.Random(0, owned.Count - 1)];
+            else return locked[Telretor.Math.Random(0, locked.Count - 1)];
         }
 
         public virtual int GetRandomIndex(Item.Category category, bool state)
         {
-            List<int> li = new List<int>(), la = new List<int>();
+            List<int> owned = new List<int>(), locked = new List<int>();
             // Index 0 is always seeded into the owned pool. It is picked even when no item of the
             // category is NORMAL, and it can also appear twice.
-            li.Add(0);
+            owned.Add(0);
             foreach (var tgs in this.GetTypes()) foreach (var tg in tgs) foreach (var item in tg) if (item.category == category) switch (item.state)
                         {
                             case Item.State.NORMAL:
-                                li.Add(item.index);
+                                owned.Add(item.index);
                                 break;
                             case Item.State.LOCKED:
-                                la.Add(item.index);
+                                locked.Add(item.index);
                                 break;
                         }
-            if (state) return li[Telretor.Math.Random(0, li.Count - 1)];
-            else return la[Telretor.Math.Random(0, la.Count - 1)];
+            if (state) return owned[Telretor.Math.Random(0, owned.Count - 1)];
+            else return locked[Telretor.Math.Random(0, locked.Count - 1)];
         }
 
         [Serializable]
