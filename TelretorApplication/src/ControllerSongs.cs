@@ -127,32 +127,32 @@ namespace Telretor.Application
 
 		private void LoadListSong()
 		{
-			string @string = Telretor.Platform.Firebase.Parameters.GetString("songconfig");
+			string config = Telretor.Platform.Firebase.Parameters.GetString("songconfig");
 			// A remote value of 100 characters or fewer is not used, and the bundled song list is
 			// loaded instead.
-			if (@string.Length <= 100)
+			if (config.Length <= 100)
 			{
 				this.songconfig = Json.Get<SongList>("structure.songs");
 			}
 			else
 			{
-				this.songconfig = this.controller.controllers.songs.LoadSongFromText(@string);
+				this.songconfig = this.controller.controllers.songs.LoadSongFromText(config);
 			}
 			// The leves order follows the config order. environment.index.song must be a valid
 			// index into it.
 			this.leves.Clear();
 			foreach (SongInfo songInfo in this.songconfig.data)
 			{
-				LevelData levelDatum = new LevelData()
+				LevelData level = new LevelData()
 				{
 					id = songInfo.ID,
 					title = songInfo.Name,
 					url = string.Concat("https://songs.cdn.example/Songs/", songInfo.Path),
-					duration = (float)songInfo.Duration,
-					bpm = (float)songInfo.BMP,
+					duration = songInfo.Duration,
+					bpm = songInfo.BMP,
 					start = songInfo.Starttime
 				};
-				this.leves.Add(levelDatum);
+				this.leves.Add(level);
 			}
 		}
 
