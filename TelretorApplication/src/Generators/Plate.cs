@@ -58,7 +58,7 @@ namespace Telretor.Application.Generators
                 // 66 to 99 count.
                 var animate = index % controller.controllers.songs.numberPlate > controller.controllers.songs.numberPlate * 0.65;
 
-                bool r = false;
+                bool moving = false;
 
                 if (animate)
                 {
@@ -69,11 +69,11 @@ namespace Telretor.Application.Generators
 
                     animationCounter++;
 
-                    // r is set once animationCounter passes the rolled target; both are then
+                    // moving is set once animationCounter passes the rolled target; both are then
                     // re-rolled for the next moving plate.
                     if (animationCounter > animationIndexCounter)
                     {
-                        r = true;
+                        moving = true;
 
                         animationCounter = 0;
                         animationIndexCounter = Math.Random(2, 4);
@@ -152,28 +152,26 @@ namespace Telretor.Application.Generators
 
                         int s = Math.Probably(50) ? -1 : 1;
 
-                        float d = f;
-
                         // Near the left edge the step always goes right, and near the right edge
                         // left. Otherwise a random direction is taken, clamped to plus or minus
                         // space.x.
-                        if (position.x < -settings.plate.space.x + side.x * d)
+                        if (position.x < -settings.plate.space.x + side.x * f)
                         {
-                            position.x = position.x + side.x * d;
+                            position.x = position.x + side.x * f;
                         }
-                        else if (position.x > settings.plate.space.x - side.x * d)
+                        else if (position.x > settings.plate.space.x - side.x * f)
                         {
-                            position.x = position.x - side.x * d;
+                            position.x = position.x - side.x * f;
                         }
                         else
                         {
-                            position.x = Math.Range(position.x + side.x * d *s, -settings.plate.space.x, settings.plate.space.x);
+                            position.x = Math.Range(position.x + side.x * f * s, -settings.plate.space.x, settings.plate.space.x);
                         }
                     }
 
                     element.SetIndex(index);
                     
-                    bool h = false;
+                    bool colored = false;
 
                     // Every 45th track plate gets a colour pickup and is kept out of the moving
                     // plates and the coin and point pickups below.
@@ -184,13 +182,13 @@ namespace Telretor.Application.Generators
                             Node decoration = controller.elements.color.Create();
                             decoration.SetParent(element);
                             // The offset is kept 1.5 in from each edge and then divided by size.x.
-                            decoration.SetPosition((float)Math.Random(-(settings.plate.size.x / 2) + 1.5f, (settings.plate.size.x / 2) - 1.5f) / settings.plate.size.x, 0.15f, 0);
+                            decoration.SetPosition(Math.Random(-(settings.plate.size.x / 2) + 1.5f, (settings.plate.size.x / 2) - 1.5f) / settings.plate.size.x, 0.15f, 0);
                         }));
 
-                        h = true;
+                        colored = true;
                     }
 
-                    if (r && !h && element.position.type == PlateType.TRACK)
+                    if (moving && !colored && element.position.type == PlateType.TRACK)
                     {
                         int s = Math.Random(0, 1);
 
@@ -219,13 +217,13 @@ namespace Telretor.Application.Generators
                                 }
                         }
 
-                        r = false;
+                        moving = false;
                     }
 
                     // Coins and points go only past index 5, never on colour plates, and never on
                     // the song's current position plate. A point is tried only when the coin roll
                     // fails.
-                    if (index > 5 && !h && element.position.type == PlateType.TRACK && index != controller.controllers.songs.currentPosition.index)
+                    if (index > 5 && !colored && element.position.type == PlateType.TRACK && index != controller.controllers.songs.currentPosition.index)
                     {
                         if (Math.Probably(20))
                         {
@@ -233,7 +231,7 @@ namespace Telretor.Application.Generators
                             {
                                 Node decoration = controller.elements.coin.Create();
                                 decoration.SetParent(element);
-                                decoration.SetPosition((float)Math.Random(-(settings.plate.size.x / 2) + 1, (settings.plate.size.x / 2) - 1) / settings.plate.size.x, 0.5f, 0.5f);
+                                decoration.SetPosition(Math.Random(-(settings.plate.size.x / 2) + 1, (settings.plate.size.x / 2) - 1) / settings.plate.size.x, 0.5f, 0.5f);
                             }));
                             
                         }
@@ -243,7 +241,7 @@ namespace Telretor.Application.Generators
                             {
                                 Node decoration = controller.elements.point.Create();
                                 decoration.SetParent(element);
-                                decoration.SetPosition((float)Math.Random(-(settings.plate.size.x / 2) + 1.5f, (settings.plate.size.x / 2) - 1.5f) / settings.plate.size.x, 0.15f, 0);
+                                decoration.SetPosition(Math.Random(-(settings.plate.size.x / 2) + 1.5f, (settings.plate.size.x / 2) - 1.5f) / settings.plate.size.x, 0.15f, 0);
                             }));
                         }
                     }
