@@ -75,7 +75,7 @@ namespace Telretor.Application
 			this.bind = true;
 			// Pointer offset = (pointer x − half screen width) / scale. With width 1080, pointer
 			// 700, scale 100 and character x 1, the offset is 1.6 and position is −0.6.
-			this.position = this.controller.character.transform.position.x - (this.controller.GetMousePosition().x - (float)this.controller.GetWidth() / 2f) / this.scale;
+			this.position = this.controller.character.transform.position.x - (this.controller.GetMousePosition().x - this.controller.GetWidth() / 2f) / this.scale;
 		}
 
 		public virtual void OnPointerUp()
@@ -99,7 +99,7 @@ namespace Telretor.Application
 			if (this.bind && this.controller.character.states.create)
 			{
 				this.state = true;
-				this.current.x = this.position + (this.controller.GetMousePosition().x - (float)this.controller.GetWidth() / 2f) / this.scale;
+				this.current.x = this.position + (this.controller.GetMousePosition().x - this.controller.GetWidth() / 2f) / this.scale;
 				this.current.y = 0f;
 				this.start = this.controller.character.transform.position;
 				// A negative value means the target lies to the right, so direction is true.
@@ -207,10 +207,10 @@ namespace Telretor.Application
 						}
 					}
 				}
-				Node_Position.SetPosition(this.controller.character, (double)Telretor.Application.Math.Range(x, -this.elementPositionRange, this.elementPositionRange), (double)Node_Position.GetPositionY(this.controller.character), (double)Node_Position.GetPositionZ(this.controller.character));
+				Node_Position.SetPosition(this.controller.character, Telretor.Application.Math.Range(x, -this.elementPositionRange, this.elementPositionRange), Node_Position.GetPositionY(this.controller.character), Node_Position.GetPositionZ(this.controller.character));
 				// The camera follows x clamped to ±cameraPositionRange and scaled, then clamped
 				// again. With range 2, factor 0.5 and x 3, the camera sits at 1.
-				Node_Position.SetPosition(this.controller.cameras.parent, (double)Telretor.Application.Math.Range(Telretor.Application.Math.Range(x, -this.cameraPositionRange, this.cameraPositionRange) * this.cameraPositionFactor, -this.cameraPositionRange, this.cameraPositionRange), (double)Node_Position.GetPositionY(this.controller.character), (double)Node_Position.GetPositionZ(this.controller.character));
+				Node_Position.SetPosition(this.controller.cameras.parent, Telretor.Application.Math.Range(Telretor.Application.Math.Range(x, -this.cameraPositionRange, this.cameraPositionRange) * this.cameraPositionFactor, -this.cameraPositionRange, this.cameraPositionRange), Node_Position.GetPositionY(this.controller.character), Node_Position.GetPositionZ(this.controller.character));
 			}
 		}
 

@@ -23,7 +23,7 @@ namespace Telretor.Application
 		public virtual ControllerApplications.Structure.Application GetApplication()
 		{
 			// The applications array must hold at least one entry, or no index is valid.
-			return this.structure.applications[Telretor.Application.Math.Random(0, (int)this.structure.applications.Length - 1)];
+			return this.structure.applications[Telretor.Application.Math.Random(0, this.structure.applications.Length - 1)];
 		}
 
 		[Serializable]

@@ -92,7 +92,7 @@ namespace Telretor.Application
                 this.GetComponent<Rigidbody>().isKinematic = false;
                 // This sets the gravity for the whole scene, not just the ball, and it happens on
                 // every reset.
-                Physics.gravity = new Vector3(0, (float)-19.600, 0);
+                Physics.gravity = new Vector3(0, -19.6f, 0);
             }
 
             private void Done()

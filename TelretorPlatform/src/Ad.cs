@@ -985,14 +985,14 @@ namespace Telretor.Platform {
                             // and 9, and the timeout fires at 10, after the last check.
                             Telretor.Settings.GetController().Spawn(
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 10),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 10),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         OnInterstitialError();
                                     }),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.interstitial")
                                 ),
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         // While the ad is not ready, each check asks for another
                                         // load. The next check, two units later, sees the result
@@ -1004,8 +1004,8 @@ namespace Telretor.Platform {
                                             Fetch(Type.INTERSTITIAL);
                                         }
                                     }),
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
-                                    Tweener_Misc.Loops((Node) Telretor.Settings.GetController(), 5, LoopType.Restart),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
+                                    Tweener_Misc.Loops(Telretor.Settings.GetController(), 5, LoopType.Restart),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.interstitial")
                                 )
                             );
@@ -1027,14 +1027,14 @@ namespace Telretor.Platform {
                             // the shared name ends the wait once the ad is shown.
                             Telretor.Settings.GetController().Spawn(
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 10),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 10),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         OnInterstitialError();
                                     }),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.interstitial")
                                 ),
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         // A check that finds no ready interstitial triggers
                                         // loadInterstitial through Fetch. The following check, two
@@ -1046,8 +1046,8 @@ namespace Telretor.Platform {
                                             Fetch(Type.INTERSTITIAL);
                                         }
                                     }),
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
-                                    Tweener_Misc.Loops((Node) Telretor.Settings.GetController(), 5, LoopType.Restart),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
+                                    Tweener_Misc.Loops(Telretor.Settings.GetController(), 5, LoopType.Restart),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.interstitial")
                                 )
                             );
@@ -1118,14 +1118,14 @@ namespace Telretor.Platform {
                             // receives below.
                             Telretor.Settings.GetController().Spawn(
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 10),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 10),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         OnIncentivizedError();
                                     }),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.incentivized")
                                 ),
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         // Show as soon as a rewarded ad is ready and stop the
                                         // named sequences. Otherwise request another load before
@@ -1137,8 +1137,8 @@ namespace Telretor.Platform {
                                             Fetch(Type.INCENTIVIZED);
                                         }
                                     }),
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
-                                    Tweener_Misc.Loops((Node) Telretor.Settings.GetController(), 5, LoopType.Restart),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
+                                    Tweener_Misc.Loops(Telretor.Settings.GetController(), 5, LoopType.Restart),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.incentivized")
                                 )
                             );
@@ -1159,14 +1159,14 @@ namespace Telretor.Platform {
                             // driven by IronSource's rewarded-video readiness.
                             Telretor.Settings.GetController().Spawn(
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 10),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 10),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         OnIncentivizedError();
                                     }),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.incentivized")
                                 ),
                                 Telretor.Settings.GetController().Sequence(
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
                                     Tweener_Misc.Finish(Telretor.Settings.GetController(), delegate () {
                                         if (Ad.Available(Type.INCENTIVIZED)) {
                                             IronSource.Agent.showRewardedVideo();
@@ -1175,8 +1175,8 @@ namespace Telretor.Platform {
                                             Fetch(Type.INCENTIVIZED);
                                         }
                                     }),
-                                    Tweener_Delay.Delay((Node) Telretor.Settings.GetController(), 1),
-                                    Tweener_Misc.Loops((Node) Telretor.Settings.GetController(), 5, LoopType.Restart),
+                                    Tweener_Delay.Delay(Telretor.Settings.GetController(), 1),
+                                    Tweener_Misc.Loops(Telretor.Settings.GetController(), 5, LoopType.Restart),
                                     Tweener_Misc.Name(Telretor.Settings.GetController(), "telretor.ad.incentivized")
                                 )
                             );

@@ -355,7 +355,7 @@ namespace Telretor.Application.Entities
         {
             // Math.Max keeps a negative rotation from spinning the ball backwards.
             ball.transform.RotateAround(ball.transform.position, new Vector3(1, 0, 0),
-                (float)(Math.Max(0, rotation) * 1));
+                (float)Math.Max(0, rotation));
         }
 
         protected virtual void UpdateContent()

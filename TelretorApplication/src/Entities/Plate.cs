@@ -109,7 +109,7 @@ namespace Telretor.Application.Entities
             var color = old;
             for (int k = 0; k <= 25; k++)
             {
-                color = Color.Lerp(old, _new, (float)k / (float)(25));
+                color = Color.Lerp(old, _new, k / 25f);
                 Node_Color.SetColor(shape, color);
                 Node_Color.SetColor(tube, color);
                 yield return new WaitForEndOfFrame();
@@ -124,7 +124,7 @@ namespace Telretor.Application.Entities
             var color = old;
             for (int k = 0; k <= 25; k++)
             {
-                color = Mathf.Lerp(old, _new, (float)k / (float)(25));
+                color = Mathf.Lerp(old, _new, k / 25f);
                 Node_Scale.SetScaleX(shape, color);
                 Node_Scale.SetScaleZ(shape, color);
                 yield return new WaitForEndOfFrame();
