@@ -548,7 +548,7 @@ namespace Telretor.Application
             float s = schemeBackground.saturation;
             float v = schemeBackground.value;
 
-            return Color.HSVToRGB(h, s, v); ;
+            return Color.HSVToRGB(h, s, v);
         }
 
         public virtual Color GetColor()
@@ -557,7 +557,7 @@ namespace Telretor.Application
             float s = schemeElements.saturation;
             float v = schemeElements.value;
 
-            return Color.HSVToRGB(h, s, v); ;
+            return Color.HSVToRGB(h, s, v);
         }
 
         /// <summary>
@@ -568,7 +568,7 @@ namespace Telretor.Application
             float s = schemeElements.saturation;
             float v = schemeElements.value;
 
-            return Color.HSVToRGB(h, s, v); ;
+            return Color.HSVToRGB(h, s, v);
         }
 
         /// <summary>
@@ -684,12 +684,8 @@ namespace Telretor.Application
         {
             if (!controller.IsPause())
             {
-                var count = Mathf.Abs(0);
-
                 // Example: z velocity 15 and loopCount 0 give |15 + 5| * 5 = 100.
-                var vel = Mathf.Abs(Node_Physics.GetVelocityZ(controller.character) + 5f) * (controller.counter.values.loopCount + 5);
-
-                var val = Mathf.Max(count, vel);
+                var val = Mathf.Abs(Node_Physics.GetVelocityZ(controller.character) + 5f) * (controller.counter.values.loopCount + 5);
 
                 // At 50 or below no streak is made. Because val / 50 is a float, 100 makes 2
                 // streaks and 120 (2.4) makes 3.
@@ -705,7 +701,7 @@ namespace Telretor.Application
 
                         double dx = System.Math.Cos(angle) * v;
                         double dy = System.Math.Sin(angle) * v;
-                        double dz = 0 - 1;
+                        double dz = -1;
                         
                         // Streaks are parented to the camera and start 50 ahead of it, so they
                         // stay fixed in view as the camera moves.

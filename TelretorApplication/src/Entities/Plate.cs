@@ -121,12 +121,12 @@ namespace Telretor.Application.Entities
         /// </summary>
         public IEnumerator ChangeSize(float old, float _new)
         {
-            var color = old;
+            var size = old;
             for (int k = 0; k <= 25; k++)
             {
-                color = Mathf.Lerp(old, _new, k / 25f);
-                Node_Scale.SetScaleX(shape, color);
-                Node_Scale.SetScaleZ(shape, color);
+                size = Mathf.Lerp(old, _new, k / 25f);
+                Node_Scale.SetScaleX(shape, size);
+                Node_Scale.SetScaleZ(shape, size);
                 yield return new WaitForEndOfFrame();
             }
         }
