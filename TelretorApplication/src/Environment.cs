@@ -5,7 +5,6 @@ using UnityEngine.Rendering;
 
 using Telretor.Application.Entities;
 using Telretor.Application.Misc;
-using Telretor.Application.Persistents;
 using Telretor.Platform;
 
 namespace Telretor.Application

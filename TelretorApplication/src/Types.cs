@@ -9,5 +9,3 @@ namespace Telretor.Application
     /// </summary>
     public class Math : Telretor.Math { }
 }
-
-namespace Telretor.Application.Persistents { }
