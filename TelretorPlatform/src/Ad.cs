@@ -550,7 +550,7 @@ namespace Telretor.Platform {
                     // Heyzap reports ad state through string values in these listeners. Each
                     // branch below matches one exact string, and unmatched strings are ignored.
                     HeyzapAds.Start(Telretor.Settings.GetHeyzapID(), 1);
-                    HZBannerAd.SetDisplayListener(delegate (string state, string ta) {
+                    HZBannerAd.SetDisplayListener(delegate (string state, string tag) {
                         if (state.Equals("loaded")) {
                             OnBannerSuccess();
                         }
@@ -560,7 +560,7 @@ namespace Telretor.Platform {
                     });
                     // "show" and "hide" drive success plus the time pause and resume. The audio_*
                     // states pause and resume sound separately.
-                    HZInterstitialAd.SetDisplayListener(delegate (string state, string ta) {
+                    HZInterstitialAd.SetDisplayListener(delegate (string state, string tag) {
                         if (state.Equals("show")) {
                             OnInterstitialSuccess();
                             OnPause();
