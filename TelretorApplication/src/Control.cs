@@ -90,8 +90,7 @@ namespace Telretor.Application
 
 		public virtual void OnPointerUpdate()
 		{
-			Controller.State state = this.controller.state;
-			if (state != Controller.State.GAME)
+			if (this.controller.state != Controller.State.GAME)
 			{
 				return;
 			}

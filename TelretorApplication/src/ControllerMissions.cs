@@ -37,9 +37,8 @@ namespace Telretor.Application
 		public virtual void OnFinish()
 		{
 			this.mission.OnFinish();
-			Mission.State state = this.mission.state;
 			// Only a run that leaves the mission COMPLETE advances it.
-			if (state != Mission.State.COMPLETE)
+			if (this.mission.state != Mission.State.COMPLETE)
 			{
 				return;
 			}
@@ -84,8 +83,7 @@ namespace Telretor.Application
 		public virtual void OnCurrency(int value = 1)
 		{
 			// Progress counters only count while a game is running.
-			Controller.State state = this.controller.state;
-			if (state != Controller.State.GAME)
+			if (this.controller.state != Controller.State.GAME)
 			{
 				return;
 			}
@@ -94,8 +92,7 @@ namespace Telretor.Application
 
 		public virtual void OnScore(int value = 1)
 		{
-			Controller.State state = this.controller.state;
-			if (state != Controller.State.GAME)
+			if (this.controller.state != Controller.State.GAME)
 			{
 				return;
 			}
@@ -104,8 +101,7 @@ namespace Telretor.Application
 
 		public virtual void OnJump(int value = 1)
 		{
-			Controller.State state = this.controller.state;
-			if (state != Controller.State.GAME)
+			if (this.controller.state != Controller.State.GAME)
 			{
 				return;
 			}
@@ -114,8 +110,7 @@ namespace Telretor.Application
 
 		public virtual void OnBoost(int value = 1)
 		{
-			Controller.State state = this.controller.state;
-			if (state != Controller.State.GAME)
+			if (this.controller.state != Controller.State.GAME)
 			{
 				return;
 			}
