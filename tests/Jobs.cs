@@ -11,7 +11,8 @@ using Xunit;
 namespace Telretor.Tests
 {
     /// <summary>
-    /// One test a job of JOBS.md, run through the example's scene as the program runs it.
+    /// One test for each job the game does, run through the example's scene as the program
+    /// runs it.
     /// </summary>
     public class Jobs
     {
